@@ -93,9 +93,9 @@ public class classTextBoxSpellChecker : TextBox
            intStartWord -= 1;
        }
        intEndWord = this.SelectionStart;
-       // Stops at Text.Length or at a non-letter; with the caret at 0 the loop never runs, so
-       // intEndWord equals intStartWord and no word is reported.
-       while (intEndWord < this.Text.Length && intEndWord > 0 && CharIsAlpha(this.Text[intEndWord - 1]))
+       // Stops at Text.Length or at a non-letter; with no letter before the caret (as at 0) the loop
+       // never runs, so intEndWord equals intStartWord and no word is reported.
+       while (intEndWord < this.Text.Length && intEndWord > intStartWord && CharIsAlpha(this.Text[intEndWord]))
        {
            intEndWord += 1;
        }
