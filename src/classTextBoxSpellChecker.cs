@@ -172,7 +172,8 @@ public class classTextBoxSpellChecker : TextBox
    }
    void classTextBoxSpellChecker_KeyPress(object sender, KeyPressEventArgs e)
    {
-       if (CharIsAlpha(e.KeyChar))
+       // Backspace edits the word like a letter does, so it too hides the list.
+       if (CharIsAlpha(e.KeyChar) || e.KeyChar == '\b')
        {
            lstBox.Visible = false;
            return;
@@ -180,9 +181,9 @@ public class classTextBoxSpellChecker : TextBox
        else
        {
            setWordEnds();
-           // An empty span means no word sits before the caret, so the popup is hidden instead of
-           // looked up.
-           if (intEndWord > intStartWord)
+           // An empty span means no word sits before the caret, and a word that runs on past the
+           // caret is split by this key; either way the popup is hidden instead of looked up.
+           if (intEndWord > intStartWord && intEndWord == this.SelectionStart)
            {
                strWord = getWord();
                // A new Hunspell is built from the dictionary files on each non-letter key and

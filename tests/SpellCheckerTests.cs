@@ -76,10 +76,10 @@ public class SpellCheckerTests : IDisposable
     }
 
     [Fact]
-    public void LetterNavigationKeyClickOrNoWordHidesTheList()
+    public void LetterBackspaceNavigationKeyClickOrNoWordHidesTheList()
     {
         Keys[] navigation = { Keys.Tab, Keys.Return, Keys.PageUp, Keys.PageDown, Keys.Home, Keys.Left, Keys.Up, Keys.Right, Keys.Down, Keys.Delete };
-        Action[] hiders = { () => box.Press('a'), box.Tap, () => Type("I wnat", 2, '.') };
+        Action[] hiders = { () => box.Press('a'), box.Tap, () => Type("I wnat", 2, '.'), () => Type("I wnat", 6, '\b'), () => Type("I wnat", 4, ' ') };
         foreach (Action hide in hiders.Concat(navigation.Select(k => (Action)(() => box.Down(k)))))
         {
             box.lstBox.Visible = true;
