@@ -14,7 +14,7 @@ public class classTextBoxSpellChecker : TextBox
    private const string en_us_DicFilename = "en_us.dic";
    private const string en_us_AffFilename = "en_us.aff";
    private const string th_en_us_idx = "th_en_us_new.idx";
-   private const string the_en_us_dat = "th_en_us_new.dat";
+   private const string th_en_us_dat = "th_en_us_new.dat";
   
    private string strWord;
    private int intStartWord;
@@ -206,7 +206,7 @@ public class classTextBoxSpellChecker : TextBox
                    }
                    if (bolShowThesaurus)
                    {
-                       using (MyThes thes = new MyThes(th_en_us_idx, the_en_us_dat))
+                       using (MyThes thes = new MyThes(th_en_us_idx, th_en_us_dat))
                        {
                            List<string> listSynonyms = new List<string>();
                           
